@@ -97,7 +97,7 @@ namespace ET.AcquiringConnector.Pscb
             var data = JsonSerializer.Serialize(checkPaymentObject, JsonSerializerOptions);
             var signature = WebUtility.UrlEncode((data + merchantKey).GetSha256Hash());
 
-            var heders = new Dictionary<string, string>() {
+            var headers = new Dictionary<string, string>() {
                     {SignatureHeaderName, signature }
                 };
 
@@ -105,7 +105,7 @@ namespace ET.AcquiringConnector.Pscb
             {
                 // The signature travels in a header named by SignatureHeaderName rather than in
                 // the body.
-                var result = await client.PostAsync<CheckPaymentRequest, CheckPaymentResponse>(checkPaymentObject, CheckPaymentEndpoint, null, default, heders);
+                var result = await client.PostAsync<CheckPaymentRequest, CheckPaymentResponse>(checkPaymentObject, CheckPaymentEndpoint, null, default, headers);
 
                 return result;
             }
