@@ -60,16 +60,14 @@ namespace ET.AcquiringConnector.Pscb
             // serializer options and property names must not change independently of it.
             var signature = (message + merchantKey).GetSha256Hash();
 
-            var methodParameters = (marketPlace: Options.SalePointId, message: messageBase64, signature);
-
             // Base64 can contain '+', '/' and '=', which would be misread in a query string, so
             // both values are URL-encoded after signing, never before.
-            var message2 = WebUtility.UrlEncode(methodParameters.message);
-            var signature2 = WebUtility.UrlEncode(methodParameters.signature);
+            var encodedMessage = WebUtility.UrlEncode(messageBase64);
+            var encodedSignature = WebUtility.UrlEncode(signature);
 
             // marketPlace is inserted without encoding, so SalePointId is expected to hold only
             // URL-safe characters.
-            return $"{PayEndpoint}?marketPlace={methodParameters.marketPlace}&message={message2}&signature={signature2}";
+            return $"{PayEndpoint}?marketPlace={Options.SalePointId}&message={encodedMessage}&signature={encodedSignature}";
         }
 
         public override string Refund()
