@@ -103,9 +103,7 @@ namespace ET.AcquiringConnector.Pscb
             {
                 // The signature travels in a header named by SignatureHeaderName rather than in
                 // the body.
-                var result = await client.PostAsync<CheckPaymentRequest, CheckPaymentResponse>(checkPaymentObject, CheckPaymentEndpoint, null, default, headers);
-
-                return result;
+                return await client.PostAsync<CheckPaymentRequest, CheckPaymentResponse>(checkPaymentObject, CheckPaymentEndpoint, null, default, headers);
             }
             catch (Exception ex)
             {
